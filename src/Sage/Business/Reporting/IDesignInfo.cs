@@ -1,0 +1,8 @@
+namespace Sage.Business.Reporting
+{
+	public interface IDesignInfo
+	{
+		string SubMenu { get; }
+		string Title { get; }
+	}
+}

@@ -1,0 +1,4 @@
+namespace Sage.Messaging
+{
+	public delegate void MessageTargetDelegate(string xmlTypeDescriptor, object argument);
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Sage.UI.Desktop
+{
+	public interface ITask : ITaskElement
+	{
+		event EventHandler VisibleChanged;
+	}
+}
