@@ -35,6 +35,9 @@ namespace Tests
 			ITaskElementCollection subMenu = (ITaskElementCollection)folder.SubElements[1];
 			Assert.Equal("Analysis", subMenu.Name);
 			Assert.Equal("Accounts Payable > Analysis > Aging", TaskInfo(subMenu.SubElements[0]).GetAttribute("LongName"));
+
+			TaskFolderBase withoutDescription = Load(new InqMnuMonitorTaskFolder(), Definition("InqMnuMonitorTaskFolder", "DesignInfoProvider").Replace(" Description=\"Opens {0}\"", string.Empty));
+			Assert.Equal("Accounts Payable > Open Invoices", TaskInfo(withoutDescription.SubElements[0]).GetAttribute("Description"));
 		}
 
 		[Fact]
@@ -60,6 +63,27 @@ namespace Tests
 
 			Assert.Equal(1, _changes);
 			Assert.Equal("Vendors", folder.SubElements[3].Name);
+		}
+
+		[Fact]
+		public void ReloadsAgainForAWriteMadeWhileItReloads()
+		{
+			Write("AP.designs.xml", string.Format(Designs, 5000, string.Empty));
+			TaskFolderBase folder = LoadInquiryMenu("AP");
+			folder.FolderContentsChanged += delegate
+			{
+				if (_changes == 1)
+				{
+					Write("AP.designs.xml", string.Format(Designs, 5000, "<Design Title=\"Cash\" SubMenu=\"\"/>"));
+					Thread.Sleep(500);
+				}
+			};
+
+			Write("AP.designs.xml", string.Format(Designs, 5000, string.Empty));
+			Thread.Sleep(3500);
+
+			Assert.Equal(2, _changes);
+			Assert.Equal("Cash", folder.SubElements[2].Name);
 		}
 
 		[Theory]

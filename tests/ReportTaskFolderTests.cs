@@ -9,7 +9,9 @@ namespace Tests
 		private const string Reports = "<Reports>{0}<Report ID=\"101\" Title=\"Invoice List\" SubMenu=\"Reports\" FilePath=\"list.rpt\" ActivityId=\"AP.List\"/>"
 			+ "<Report ID=\"102\" Title=\"Register\" SubMenu=\"Reports\\Checks\" FilePath=\"reg.rpt\" ActivityId=\"AP.Reg\"/>"
 			+ "<Report ID=\"103\" Title=\"Monthly Checks\" SubMenu=\"Reports\\Checks\\Monthly\" FilePath=\"month.rpt\" ActivityId=\"AP.Month\"/>"
-			+ "<Report ID=\"104\" Title=\"Audit\" SubMenu=\"Other\" FilePath=\"audit.rpt\" ActivityId=\"AP.Audit\"/></Reports>";
+			+ "<Report ID=\"107\" Title=\"Year End\" SubMenu=\"Reports\\Checks\\Yearly\\Q4\" FilePath=\"year.rpt\" ActivityId=\"AP.Year\"/>"
+			+ "<Report ID=\"104\" Title=\"Audit\" SubMenu=\"Other\" FilePath=\"audit.rpt\" ActivityId=\"AP.Audit\"/>"
+			+ "<Report ID=\"106\" Title=\"Old Invoices\" SubMenu=\"ReportsArchive\" FilePath=\"old.rpt\" ActivityId=\"AP.Old\"/></Reports>";
 
 		private TaskFolderBase LoadReports()
 		{
@@ -40,6 +42,9 @@ namespace Tests
 			Assert.Equal("Monthly", monthly.Name);
 			Assert.Equal("Monthly Checks", monthly.SubElements[0].Name);
 			Assert.Single(monthly.SubElements);
+			ITaskElementCollection yearly = (ITaskElementCollection)checks.SubElements[2];
+			Assert.Equal("Yearly", yearly.Name);
+			Assert.Equal("Year End", ((ITaskElementCollection)yearly.SubElements[0]).SubElements[0].Name);
 		}
 
 		[Fact]

@@ -25,9 +25,9 @@ namespace Sage.UI.Desktop
 
 		internal void ProcessEvent(object o, FileSystemEventArgs args)
 		{
-			CreateTimer();
-
 			PushEvent(o, args);
+
+			CreateTimer();
 		}
 
 		private void CreateTimer()
@@ -85,8 +85,8 @@ namespace Sage.UI.Desktop
 
 		private void TimerFired(object o)
 		{
-            PopExecuteAndClearEvent();
 			DestroyTimer();
+            PopExecuteAndClearEvent();
 		}
 
 		private class FileSystemEventDamperArgs

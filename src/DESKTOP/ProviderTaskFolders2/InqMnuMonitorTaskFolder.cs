@@ -73,7 +73,7 @@ namespace Sage.UI.Desktop
 
         
         #region Xml Loading
-        protected string _descriptionFormat;
+        protected string _descriptionFormat = "{0}";
         protected string _nodeAppAbbrev;
         protected string _taskAppAbbrev;
         protected string _displayName;

@@ -238,9 +238,14 @@ namespace Sage.UI.Desktop
 						//Add the task to list of sub-elements
                         _subTaskElements.Add(task);
                     }
-                    else if (subMenu.IndexOf(_subMenu)==0) //we are passed by reference .. and we are substr'ing from 0.
+                    else if (subMenu.IndexOf(_subMenu + "\\")==0) //we are passed by reference .. and we are substr'ing from 0.
                     {
                         string trimmed = subMenu.Substring(_subMenu.Length+1);
+                        if (trimmed.Contains("\\")) //a deeper sub-menu: its folder here is the first part.
+                        {
+                            trimmed = trimmed.Substring(0, trimmed.IndexOf("\\"));
+                            subMenu = string.Format("{0}\\{1}", _subMenu, trimmed);
+                        }
                         if ( (!trimmed.Contains(("\\"))) && (!_subMenusProcessed.Contains(subMenu)))
                         {
                         
