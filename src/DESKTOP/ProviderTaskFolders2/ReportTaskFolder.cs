@@ -262,7 +262,7 @@ namespace Sage.UI.Desktop
 
         }
 
-		private string FormatTaskArguments(string p)
+		private string FormatTaskArguments(string title)
 		{
 			//task arguments should be nothing.
 			return "";
