@@ -116,7 +116,7 @@ namespace Sage.UI.Desktop
 				writer.WriteAttribute("//SecurityInfo", "FeatureID", curTask.SecurityID);
 
 				ITask newTask = TaskReferenceFactory.CreateTask( writer.ToString() );
-				_subTaskElements.Add((ITaskElement)newTask);
+				_subTaskElements.Add(newTask);
 			}
 		}
 		#endregion
