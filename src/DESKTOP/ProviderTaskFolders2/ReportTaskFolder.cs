@@ -246,7 +246,7 @@ namespace Sage.UI.Desktop
                             trimmed = trimmed.Substring(0, trimmed.IndexOf("\\"));
                             subMenu = string.Format("{0}\\{1}", _subMenu, trimmed);
                         }
-                        if ( (!trimmed.Contains(("\\"))) && (!_subMenusProcessed.Contains(subMenu)))
+                        if (!_subMenusProcessed.Contains(subMenu))
                         {
                         
                             _subMenusProcessed.Add(subMenu);
